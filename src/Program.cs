@@ -45,6 +45,7 @@ namespace QbookCOA
             catch (System.Exception)
             {
                 System.Windows.Forms.MessageBox.Show("ERROR: QuickBooks is not open.", "Something went wrong.");
+                sessionManager.CloseConnection();
                 Environment.Exit(args.Length);
             }
             
