@@ -81,15 +81,15 @@ namespace QbookCOA
 
             IAccountRetList accountRetList = response.Detail as IAccountRetList;
 
-            responseCount = accountRetList.Count;
+            int accountCount = accountRetList.Count;
 
-            if (responseCount < 1)
+            if (accountCount < 1)
             {
                 System.Windows.Forms.MessageBox.Show("No accounts on file.", "Something went wrong.");
                 Environment.Exit(args.Length);
             }
 
-            string test = "Number of Accounts: " + responseCount;
+            string test = "Number of Accounts: " + accountCount;
 
             // WriteAllText replaces any existing file, so later appends start from a fresh count
             // line.
@@ -98,7 +98,7 @@ namespace QbookCOA
 
             string data;
 
-            for (int i = 0; i < responseCount; i++)
+            for (int i = 0; i < accountCount; i++)
             {
                 data = accountRetList.GetAt(i).FullName.GetValue();
                 System.IO.File.AppendAllText(outputFile, data + Environment.NewLine);
