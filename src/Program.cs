@@ -89,11 +89,9 @@ namespace QbookCOA
                 Environment.Exit(args.Length);
             }
 
-            string test = "Number of Accounts: " + accountCount;
-
             // WriteAllText replaces any existing file, so later appends start from a fresh count
             // line.
-            System.IO.File.WriteAllText(outputFile, test);
+            System.IO.File.WriteAllText(outputFile, "Number of Accounts: " + accountCount);
             System.IO.File.AppendAllText(outputFile, " " + Environment.NewLine);
 
             string data;
