@@ -94,12 +94,10 @@ namespace QbookCOA
             System.IO.File.WriteAllText(outputFile, "Number of Accounts: " + accountCount);
             System.IO.File.AppendAllText(outputFile, " " + Environment.NewLine);
 
-            string data;
-
             for (int i = 0; i < accountCount; i++)
             {
-                data = accountRetList.GetAt(i).FullName.GetValue();
-                System.IO.File.AppendAllText(outputFile, data + Environment.NewLine);
+                string fullName = accountRetList.GetAt(i).FullName.GetValue();
+                System.IO.File.AppendAllText(outputFile, fullName + Environment.NewLine);
             }
            
             sessionManager.EndSession();
